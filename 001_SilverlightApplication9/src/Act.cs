@@ -1,0 +1,11 @@
+using System;
+
+namespace SilverlightApplication9
+{
+    interface Act
+    {
+        void Action();
+        bool isCol(Hikaru h1);
+        bool Delete();
+    }
+}

@@ -1,0 +1,7 @@
+namespace SilverlightApplication9
+{
+    interface IScene
+    {
+        void MainHandler();
+    }
+}
