@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Silverlight;
+using SilverlightApplication9;
 using TamaYoke;
 using Xunit;
 
@@ -93,6 +95,37 @@ public class Jobs
         Assert.Contains("  Title", Do("wait 4"));
     }
 
+    GlobalParts Acts() => (GlobalParts)Rules.Field(((Behind)app.RootVisual).Content, "G");
+
+    [Fact]
+    public void EnemiesComeAndFireAfterReady()
+    {
+        var page = Do("click label2", "wait 2.75");
+        Assert.Contains("Rectangle (36,", page);
+        Assert.DoesNotContain("Ellipse", page);
+        Assert.Contains("Ellipse (", Do("wait 0.5"));
+    }
+
+    [Fact]
+    public void ActNearPlayerEndsRoundOnGameover()
+    {
+        Do("click label2", "wait 2.05");
+        Acts().acts.Add(new Homing(Acts(), 248, 272, 8));
+        Assert.Contains("Gameover", Do("wait 0.0167"));
+    }
+
+    [Fact]
+    public void ActsLeavingTheFieldAreRemoved()
+    {
+        Do("click label2", "wait 2.05");
+        var G = Acts();
+        var shot = new SilverlightApplication9.Bullet(G, 598, 100, 4, 0) { vx = 4 };
+        G.acts.Add(shot);
+        Do("wait 0.0167");
+        Assert.DoesNotContain(shot, G.acts);
+        Assert.DoesNotContain(shot.obj, G.root.Children);
+    }
+
     [Fact]
     public void UnhandledErrorIsReportedAndGameGoesOn()
     {
@@ -107,7 +140,7 @@ public class Jobs
 // The rules the jobs rest on.
 public class Rules
 {
-    static object Field(object o, string name, object value = null)
+    internal static object Field(object o, string name, object value = null)
     {
         var f = o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
         if (value != null) f.SetValue(o, value);
@@ -149,5 +182,46 @@ public class Rules
         ingame.update();
         Assert.Equal(15, Field(ingame, "interval"));
         Assert.Equal(4 + 0.75 - 6, Field(ingame, "bullet_speed"));
+    }
+
+    static GlobalParts Parts()
+    {
+        var root = new Canvas();
+        return new GlobalParts { root = root, h1 = new Player(root) };
+    }
+
+    [Fact]
+    public void SequenceSwitchesSideAfterEightEnemies()
+    {
+        var G = Parts();
+        var sequence = new SequenceGenerator(G);
+        for (int i = 0; i < 1 + 9 * 41 + 1; i++) sequence.Action();
+        Assert.Equal(Enumerable.Repeat(40.0, 8).Append(560), G.acts.Cast<SilverlightApplication9.Bullet>().Select(e => e.x));
+    }
+
+    [Fact]
+    public void HomingChasesThenTurnsCyanAndFliesStraight()
+    {
+        var G = Parts();
+        var homing = new Homing(G, 590, 470, 8);
+        for (int i = 0; i < 120; i++) homing.Action();
+        Assert.Equal(Color.FromArgb(0xff, 0xff, 0, 0xff), ((SolidColorBrush)homing.obj.Fill).Color);
+        homing.Action();
+        Assert.Equal(Color.FromArgb(0xff, 0, 0xff, 0xff), ((SolidColorBrush)homing.obj.Fill).Color);
+        var (vx, vy) = (homing.vx, homing.vy);
+        G.h1.update(new Point(600, 480));
+        homing.Action();
+        Assert.Equal((vx, vy), (homing.vx, homing.vy));
+    }
+
+    [Fact]
+    public void EnemyShotsGoSidewaysAndCurveInTurn()
+    {
+        var G = Parts();
+        var enemy = new Enemy(G, 100, 0, 4, 5) { direction = -1 };
+        for (int i = 0; i < 62; i++) enemy.Action();
+        var shots = G.acts.Cast<SilverlightApplication9.Bullet>().ToList();
+        Assert.Equal(new[] { -0.01, 0.01 }, shots.Select(b => b.ay));
+        Assert.All(shots, b => Assert.Equal(-2, b.vx));
     }
 }

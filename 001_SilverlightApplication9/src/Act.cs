@@ -5,7 +5,7 @@ namespace SilverlightApplication9
     interface Act
     {
         void Action();
-        bool isCol(Hikaru h1);
+        bool isCol(Player h1);
         bool Delete();
     }
 }

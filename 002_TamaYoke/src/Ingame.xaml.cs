@@ -14,6 +14,7 @@ namespace TamaYoke
         Point mousePosition = new Point(256,280);
         List<Bullet> bullets = new List<Bullet>();
         Player player;
+        GlobalParts G;
         int score = 0;
         int time = 0;
         int interval = 30;
@@ -23,6 +24,8 @@ namespace TamaYoke
         {
             InitializeComponent();
             player = new Player(LayoutRoot);
+            G = new GlobalParts { root = LayoutRoot, h1 = player };
+            G.acts.Add(new SequenceGenerator(G));
             LayoutRoot.Cursor = Cursors.Stylus;
             LayoutRoot.MouseMove += LayoutRoot_MouseMove;
         }
@@ -87,6 +90,25 @@ namespace TamaYoke
                 {
                     Bullet bullet = new Bullet(LayoutRoot, player.positon, bullet_speed);
                     bullets.Add(bullet);
+                }
+
+                if ( time % 600 == 0 )
+                {
+                    G.acts.Add(new Homing(G, 256, 0, 8));
+                }
+                for (int i = 0; i < G.acts.Count; i++)
+                {
+                    G.acts[i].Action();
+                    if ( G.acts[i].isCol(player) )
+                    {
+                        (Parent as Behind).changeGameover(score);
+                        break;
+                    }
+                    if ( G.acts[i].Delete() )
+                    {
+                        G.acts.RemoveAt(i);
+                        i--;
+                    }
                 }
             }
             time++;

@@ -65,3 +65,10 @@ namespace System.Windows.Controls
         public Stretch Stretch { get; set; }
     }
 }
+
+namespace System.Windows.Shapes
+{
+    public class Shape : UIElement { public Media.Brush Fill { get; set; } }
+    public class Ellipse : Shape { }
+    public class Rectangle : Shape { }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Windows.Controls;
+
+namespace SilverlightApplication9
+{
+    class GlobalParts
+    {
+        public Canvas root;
+        public Player h1;
+        public int bullet_count;
+        public List<Act> acts = new List<Act>();
+    }
+}
