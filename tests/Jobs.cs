@@ -1,6 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
@@ -35,12 +39,23 @@ public class Jobs
         return page.ToString();
     }
 
+    string WaitFor(string text)
+    {
+        for (int i = 0; i < 40; i++) if ((Do("wait 0.25") + printed).Contains(text)) return Do();
+        throw new Exception("no " + text);
+    }
+
     // Stands still at the right edge, where every aimed bullet comes from the left and reaches the centre.
     string LoseRound()
     {
         Do("click label2", "move 511 280");
-        for (int i = 0; i < 40; i++) if (Do("wait 0.25").Contains("Gameover")) return Do();
-        throw new Exception("no Gameover");
+        return WaitFor("Gameover");
+    }
+
+    string ReachScore()
+    {
+        LoseRound();
+        return Do("wait 4.1");
     }
 
     [Fact]
@@ -91,8 +106,39 @@ public class Jobs
     {
         var page = LoseRound();
         Assert.DoesNotContain("スコア", page);
-        Assert.Matches("textBlock1 \"スコア　[1-9][0-9]*点\"", Do("wait 0.5"));
-        Assert.Contains("  Title", Do("wait 4"));
+        var score = int.Parse(Regex.Match(Do("wait 0.5"), "textBlock1 \"スコア　([1-9][0-9]*)点\"").Groups[1].Value);
+        page = Do("wait 3.6");
+        Assert.Contains("  Score", page);
+        Assert.Contains("ScoreText (260,100) \"" + score.ToString("00000") + "\"", page);
+    }
+
+    [Fact]
+    public void ScoreRegistersWithHighScoreServer()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + port);
+        ReachScore();
+        Assert.Contains("MessageText (150,310) \"お名前を入力してください.\"", Do("click button1"));
+        Do("type NameText Alice", "type CommentText よろしく", "click button1");
+        WaitFor("通信エラー:");
+        using var server = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "HighScores.dll") + " " + port) { RedirectStandardOutput = true });
+        try
+        {
+            server.StandardOutput.ReadLine();
+            Do("click button1");
+            WaitFor("gotoRegist(1, Alice)\n");
+        }
+        finally { server.Kill(); }
+    }
+
+    [Fact]
+    public void ScoreTitleReturnsToTitle()
+    {
+        ReachScore();
+        Assert.StartsWith("Behind\n  Title", Do("click button2"));
     }
 
     GlobalParts Acts() => (GlobalParts)Rules.Field(((Behind)app.RootVisual).Content, "G");

@@ -4,13 +4,11 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Windows.Browser;
 
 namespace SilverlightApplication9
 {
-    public partial class Score : UserControl , IScene
+    public partial class Score : UserControl , TamaYoke.IScene
     {
         int score;
         public Score(int score_in)
@@ -20,7 +18,7 @@ namespace SilverlightApplication9
             ScoreText.Text = score.ToString("00000");
         }
 
-        public void MainHandler()
+        public void update()
         {
 
         }

@@ -48,5 +48,11 @@ namespace TamaYoke
             scene = new Gameover(score);
             Content = scene as UserControl;
         }
+
+        public void changeScore(int score)
+        {
+            scene = new Score(score);
+            Content = scene as UserControl;
+        }
     }
 }

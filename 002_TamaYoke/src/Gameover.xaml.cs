@@ -19,10 +19,10 @@ namespace TamaYoke
             {
                 textBlock1.Text = "スコア　" + score.ToString() + "点";
             }
-            // After about four seconds it returns to the title screen.
+            // After about four seconds it opens the Score screen with the score.
             if ( time > 240)
             {
-                (Parent as Behind).changeTitle();
+                (Parent as Behind).changeScore(score);
             }
             time++;
         }

@@ -41,6 +41,14 @@ namespace System.Windows.Controls
     public class ContentControl : Control { public object Content { get; set; } }
     public class Label : ContentControl { }
 
+    public class Button : ContentControl
+    {
+        public event EventHandler<RoutedEventArgs> Click;
+        internal override void OnClick() => Click?.Invoke(this, new RoutedEventArgs());
+    }
+
+    public class TextBox : Control { public string Text { get; set; } = ""; }
+
     public class UserControl : Control
     {
         UIElement content;

@@ -65,11 +65,14 @@ namespace Silverlight
                 case "click":
                     Guard(() => Find(w[1]).OnClick());
                     break;
+                case "type":
+                    ((TextBox)Find(w[1])).Text = w.Length > 2 ? w[2] : "";
+                    break;
                 case "show":
                     Show(app.RootVisual, "");
                     break;
                 default:
-                    Console.WriteLine("? wait S | move X Y | click NAME | show");
+                    Console.WriteLine("? wait S | move X Y | click NAME | type NAME TEXT | show");
                     break;
             }
             RunQueued();
@@ -99,7 +102,7 @@ namespace Silverlight
                 var at = VisualTreeHelper.Position(e);
                 line += string.Format(CultureInfo.InvariantCulture, " ({0:0},{1:0})", at.X, at.Y);
             }
-            var text = e switch { TextBlock t => t.Text, ContentControl c => c.Content as string, _ => null };
+            var text = e switch { TextBlock t => t.Text, TextBox b => b.Text, ContentControl c => c.Content as string, _ => null };
             if (text != null) line += " \"" + text + "\"";
             if (e.Visibility == Visibility.Collapsed) line += " hidden";
             Console.WriteLine(line);
@@ -160,6 +163,12 @@ namespace System.Windows.Browser
     public class HtmlWindow
     {
         public void Eval(string script) => Console.WriteLine(script);
+        public void Invoke(string name, params object[] args) => Console.WriteLine(name + "(" + string.Join(", ", args) + ")");
+    }
+
+    public static class HttpUtility
+    {
+        public static string UrlEncode(string s) => System.Net.WebUtility.UrlEncode(s);
     }
 
     public static class HtmlPage

@@ -45,6 +45,7 @@ namespace System.Windows
             Name == name ? this : Kids.Select(k => k.FindName(name)).FirstOrDefault(f => f != null);
     }
 
+    public class RoutedEventArgs : EventArgs { }
     public class StartupEventArgs : EventArgs { }
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
@@ -88,5 +89,10 @@ namespace System.Windows
     {
         public static Deployment Current { get; } = new();
         public Dispatcher Dispatcher { get; } = new();
+    }
+
+    public static class MessageBox
+    {
+        public static void Show(string message) => Console.WriteLine(message);
     }
 }
