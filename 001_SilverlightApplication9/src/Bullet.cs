@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
