@@ -33,7 +33,6 @@ namespace System.Windows.Controls
 
     public class Control : UIElement
     {
-        public Brush Background { get; set; }
         public Brush Foreground { get; set; }
         public double FontSize { get; set; }
     }

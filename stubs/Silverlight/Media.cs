@@ -19,7 +19,7 @@ namespace System.Windows.Media
         public Color Color { get; }
     }
 
-    public enum Stretch { None, Fill, Uniform, UniformToFill }
+    public enum Stretch { None, Fill }
     public class ImageSource { }
 
     public static class CompositionTarget
