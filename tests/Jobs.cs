@@ -73,6 +73,7 @@ public class Jobs
         var page = Do("click label2");
         Assert.Contains("  Ingame", page);
         Assert.Contains("ready_text (220,200) \"Ready\"\n", page);
+        Assert.Contains("Image (240,264)", page);
     }
 
     [Fact]
@@ -201,6 +202,8 @@ public class Rules
         Assert.Equal(new Point(265, 271), player.positon);
         player.update(new Point(283, 271));
         Assert.Equal(new Point(285, 271), player.positon);
+        player.update(new Point(295, 271));
+        Assert.Equal(new Point(295, 271), player.positon);
     }
 
     [Fact]

@@ -27,8 +27,8 @@ namespace TamaYoke
             image = new Image();
             image.Source = bitmap;
             image.Stretch = Stretch.None;
-            Canvas.SetLeft(image, positon.X );
-            Canvas.SetTop(image, positon.Y );
+            Canvas.SetLeft(image, positon.X - 16 );
+            Canvas.SetTop(image, positon.Y - 16 );
             //親要素にimageを入れ込む
             LayoutRoot.Children.Add(image);
         }
@@ -40,7 +40,7 @@ namespace TamaYoke
 
             // Without the snap a 20-pixel step would overshoot a nearby target and jitter around
             // it.
-            if ( Math.Abs(x) < threshold && Math.Abs(y) < threshold )
+            if ( Math.Abs(x) <= threshold && Math.Abs(y) <= threshold )
             {
                 positon = mousePosition;
             }
