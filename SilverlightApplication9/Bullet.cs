@@ -52,8 +52,8 @@ namespace SilverlightApplication9
 
         public bool isCol( Player h1 )
         {
-            double dx = x+r - h1.positon.X;
-            double dy = y+r - h1.positon.Y;
+            double dx = x+r - h1.position.X;
+            double dy = y+r - h1.position.Y;
             if (dx * dx + dy * dy <= 256)
             {
                 deleted = true;

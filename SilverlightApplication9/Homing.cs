@@ -50,8 +50,8 @@ namespace SilverlightApplication9
 
         private void Action_1()
         {          
-            double dx = _G.h1.positon.X - x;
-            double dy = _G.h1.positon.Y - y;
+            double dx = _G.h1.position.X - x;
+            double dy = _G.h1.position.Y - y;
             double d = Math.Sqrt(dx * dx + dy * dy);
             if (d < 0.1) d = 0.1;
             vx = 3 * dx / d;
@@ -89,8 +89,8 @@ namespace SilverlightApplication9
 
         public bool isCol( Player h1 )
         {
-            double dx = x+r - h1.positon.X;
-            double dy = y+r - h1.positon.Y;
+            double dx = x+r - h1.position.X;
+            double dy = y+r - h1.position.Y;
             if (dx * dx + dy * dy <= 256)
             {
                 deleted = true;

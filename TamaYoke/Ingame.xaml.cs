@@ -43,7 +43,7 @@ namespace TamaYoke
                 bullets[i].update();
                 // Hit test: any element of this bullet's image under the player's centre point
                 // ends the round.
-                var tmp = System.Windows.Media.VisualTreeHelper.FindElementsInHostCoordinates(player.positon, bullets[i].image) as List<UIElement>;
+                var tmp = System.Windows.Media.VisualTreeHelper.FindElementsInHostCoordinates(player.position, bullets[i].image) as List<UIElement>;
                 if( tmp.Count != 0)
                 {
                     (Parent as Behind).changeGameover(score);
@@ -88,7 +88,7 @@ namespace TamaYoke
                 
                 if ( time % interval == 0 )
                 {
-                    Bullet bullet = new Bullet(LayoutRoot, player.positon, bullet_speed);
+                    Bullet bullet = new Bullet(LayoutRoot, player.position, bullet_speed);
                     bullets.Add(bullet);
                 }
 

@@ -11,7 +11,7 @@ namespace TamaYoke
         /// <summary>
         /// Centre of the marker in canvas coordinates.
         /// </summary>
-        public Point positon{get;private set;}
+        public Point position{get;private set;}
         Image image;
         double speed = 20;
         /// <summary>
@@ -22,41 +22,41 @@ namespace TamaYoke
 
         public Player( Canvas LayoutRoot)
         {
-            positon = new Point(256,280);
+            position = new Point(256,280);
             BitmapImage bitmap = new BitmapImage(new Uri("Images/player.png", UriKind.Relative));
             image = new Image();
             image.Source = bitmap;
             image.Stretch = Stretch.None;
-            Canvas.SetLeft(image, positon.X - 16 );
-            Canvas.SetTop(image, positon.Y - 16 );
+            Canvas.SetLeft(image, position.X - 16 );
+            Canvas.SetTop(image, position.Y - 16 );
             //親要素にimageを入れ込む
             LayoutRoot.Children.Add(image);
         }
 
         public void update(Point mousePosition)
         {
-            var x = mousePosition.X - positon.X;
-            var y = mousePosition.Y - positon.Y;
+            var x = mousePosition.X - position.X;
+            var y = mousePosition.Y - position.Y;
 
             // Without the snap a 20-pixel step would overshoot a nearby target and jitter around
             // it.
             if ( Math.Abs(x) <= threshold && Math.Abs(y) <= threshold )
             {
-                positon = mousePosition;
+                position = mousePosition;
             }
             else
             {
-                x = mousePosition.X - positon.X;
-                y = mousePosition.Y - positon.Y;
+                x = mousePosition.X - position.X;
+                y = mousePosition.Y - position.Y;
                 var angle = Math.Atan2(y, x);
                 // Moves a fixed 20 pixels toward the mouse per frame, e.g. target 100 right gives
                 // 5 frames to arrive.
-                positon = new Point(positon.X + Math.Cos(angle) * speed, positon.Y + Math.Sin(angle) * speed);
+                position = new Point(position.X + Math.Cos(angle) * speed, position.Y + Math.Sin(angle) * speed);
             }
             // The 16-pixel offset centres the image on the position, which assumes a 32 by 32
             // sprite.
-            Canvas.SetLeft(image, positon.X - 16 );
-            Canvas.SetTop(image, positon.Y - 16 );
+            Canvas.SetLeft(image, position.X - 16 );
+            Canvas.SetTop(image, position.Y - 16 );
         }
     }
 }

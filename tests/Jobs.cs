@@ -199,11 +199,11 @@ public class Rules
     {
         var player = new Player(new Canvas());
         player.update(new Point(265, 271));
-        Assert.Equal(new Point(265, 271), player.positon);
+        Assert.Equal(new Point(265, 271), player.position);
         player.update(new Point(283, 271));
-        Assert.Equal(new Point(285, 271), player.positon);
+        Assert.Equal(new Point(285, 271), player.position);
         player.update(new Point(295, 271));
-        Assert.Equal(new Point(295, 271), player.positon);
+        Assert.Equal(new Point(295, 271), player.position);
     }
 
     [Fact]
