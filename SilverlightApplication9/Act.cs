@@ -5,7 +5,7 @@ namespace SilverlightApplication9
     interface Act
     {
         void Action();
-        bool isCol(Player h1);
+        bool isCol(Player player);
         bool Delete();
     }
 }

@@ -50,10 +50,10 @@ namespace SilverlightApplication9
             obj.SetValue(Canvas.TopProperty, y - r);
         }
 
-        public bool isCol( Player h1 )
+        public bool isCol( Player player )
         {
-            double dx = x+r - h1.position.X;
-            double dy = y+r - h1.position.Y;
+            double dx = x+r - player.position.X;
+            double dy = y+r - player.position.Y;
             if (dx * dx + dy * dy <= 256)
             {
                 deleted = true;

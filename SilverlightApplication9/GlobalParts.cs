@@ -6,7 +6,7 @@ namespace SilverlightApplication9
     class GlobalParts
     {
         public Canvas root;
-        public Player h1;
+        public Player player;
         public int bullet_count;
         public List<Act> acts = new List<Act>();
     }

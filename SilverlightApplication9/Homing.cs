@@ -50,8 +50,8 @@ namespace SilverlightApplication9
 
         private void Action_1()
         {          
-            double dx = _G.h1.position.X - x;
-            double dy = _G.h1.position.Y - y;
+            double dx = _G.player.position.X - x;
+            double dy = _G.player.position.Y - y;
             double d = Math.Sqrt(dx * dx + dy * dy);
             if (d < 0.1) d = 0.1;
             vx = 3 * dx / d;
@@ -87,10 +87,10 @@ namespace SilverlightApplication9
             obj.SetValue(Canvas.TopProperty, y - r);
         }
 
-        public bool isCol( Player h1 )
+        public bool isCol( Player player )
         {
-            double dx = x+r - h1.position.X;
-            double dy = y+r - h1.position.Y;
+            double dx = x+r - player.position.X;
+            double dy = y+r - player.position.Y;
             if (dx * dx + dy * dy <= 256)
             {
                 deleted = true;

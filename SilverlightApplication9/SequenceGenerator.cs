@@ -57,7 +57,7 @@ namespace SilverlightApplication9
                 wait1 = 0;
             }
         }
-        public bool isCol(Player h1)
+        public bool isCol(Player player)
         {
             return false;   // dummy
         }

@@ -24,7 +24,7 @@ namespace TamaYoke
         {
             InitializeComponent();
             player = new Player(LayoutRoot);
-            G = new GlobalParts { root = LayoutRoot, h1 = player };
+            G = new GlobalParts { root = LayoutRoot, player = player };
             G.acts.Add(new SequenceGenerator(G));
             LayoutRoot.Cursor = Cursors.Stylus;
             LayoutRoot.MouseMove += LayoutRoot_MouseMove;

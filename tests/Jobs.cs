@@ -236,7 +236,7 @@ public class Rules
     static GlobalParts Parts()
     {
         var root = new Canvas();
-        return new GlobalParts { root = root, h1 = new Player(root) };
+        return new GlobalParts { root = root, player = new Player(root) };
     }
 
     [Fact]
@@ -258,7 +258,7 @@ public class Rules
         homing.Action();
         Assert.Equal(Color.FromArgb(0xff, 0, 0xff, 0xff), ((SolidColorBrush)homing.obj.Fill).Color);
         var (vx, vy) = (homing.vx, homing.vy);
-        G.h1.update(new Point(600, 480));
+        G.player.update(new Point(600, 480));
         homing.Action();
         Assert.Equal((vx, vy), (homing.vx, homing.vy));
     }
