@@ -43,7 +43,7 @@ namespace SilverlightApplication9
         {
             Uri src = new Uri("http://highscores.example/bullet/svregist.php");
             WebClient webClient = new WebClient();
-            webClient.Encoding = System.Text.Encoding.UTF8;
+            webClient.Encoding = Encoding.UTF8;
             webClient.Headers["content-type"]="application/x-www-form-urlencoded";
             
             string post = "pt=" + score.ToString() + "&nm=" +
@@ -64,7 +64,7 @@ namespace SilverlightApplication9
             }
 
               string s = e.Result;
-              string s2 = "0".ToString();
+              string s2 = "0";
 
           Regex _r = new Regex("{.*}");
           MatchCollection _mc = _r.Matches(s);
@@ -76,7 +76,7 @@ namespace SilverlightApplication9
               s2 = s2.Substring( 1, s2.Length-2 );
           }
 
-          int jun = (int )int.Parse(s2);
+          int jun = int.Parse(s2);
           if (jun > 0)
           {
               callJS(jun);

@@ -34,7 +34,7 @@ namespace TamaYoke
             // If the app is running outside of the debugger then report the exception using
             // the browser's exception mechanism. On IE this will display it a yellow alert 
             // icon in the status bar and Firefox will display a script error.
-            if (!System.Diagnostics.Debugger.IsAttached)
+            if (!Debugger.IsAttached)
             {
 
                 // NOTE: This will allow the application to continue running after an exception has been thrown

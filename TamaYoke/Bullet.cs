@@ -17,7 +17,7 @@ namespace TamaYoke
         {
             // A new Random per bullet is time seeded; bullets made in the same instant can share a
             // start X.
-            Random random = new System.Random();
+            Random random = new Random();
             // Spawns just above the top edge at a random X from 0 to 511.
             position = new Point(random.Next(0, 512),-20);
 

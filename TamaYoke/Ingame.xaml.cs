@@ -43,8 +43,8 @@ namespace TamaYoke
                 bullets[i].update();
                 // Hit test: any element of this bullet's image under the player's centre point
                 // ends the round.
-                var tmp = System.Windows.Media.VisualTreeHelper.FindElementsInHostCoordinates(player.position, bullets[i].image) as List<UIElement>;
-                if( tmp.Count != 0)
+                var hits = VisualTreeHelper.FindElementsInHostCoordinates(player.position, bullets[i].image) as List<UIElement>;
+                if( hits.Count != 0)
                 {
                     (Parent as Behind).changeGameover(score);
                     // Stops the loop once the scene has been replaced, so the old scene does no
