@@ -16,14 +16,14 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job from the start, as the plug-in stand-in starts App and reads typed commands.
-public class Jobs
+// The game from the start, as the plug-in stand-in starts App and reads typed commands.
+public class Play
 {
     readonly App app = new App();
     readonly Plugin plugin;
     readonly StringWriter printed = new StringWriter();
 
-    public Jobs()
+    public Play()
     {
         Console.SetOut(printed);
         plugin = new Plugin(app);
@@ -184,7 +184,7 @@ public class Jobs
     }
 }
 
-// The rules the jobs rest on.
+// The rules the game rests on.
 public class Rules
 {
     internal static object Field(object o, string name, object value = null)
